@@ -386,11 +386,9 @@ namespace LorneZo.Bootstrapper.Views
 
             try
             {
-                using (var icon = new Icon(fullPath))
-                {
-                    this.Icon = icon;
-                    this.pic아이콘.Image = icon.ToBitmap();
-                }
+                var icon = new Icon(fullPath);
+                this.Icon = icon;
+                this.pic아이콘.Image = icon.ToBitmap();
             }
             catch
             {
@@ -568,6 +566,8 @@ namespace LorneZo.Bootstrapper.Views
                     // box. That box is disabled in this mode.
                     this.engine.Uninstall(Application.ExecutablePath, this.installedManifest);
                     MessageBox.Show(this, StringTable.UninstallComplete(), StringTable.MessageBoxTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    // Mono ignores Close on a disabled form, so the form is enabled again first.
+                    this.Enabled = true;
                     this.Close();
                     return;
                 }
@@ -576,13 +576,13 @@ namespace LorneZo.Bootstrapper.Views
                 // were expanded only in the default value.
                 this.engine.Install(Application.ExecutablePath, this.installerManifest, this.txt경로.Text);
                 MessageBox.Show(this, StringTable.InstallComplete(), StringTable.MessageBoxTitle(), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                this.Enabled = true;
                 this.Close();
             }
             catch (Exception exception)
             {
                 MessageBox.Show(this, exception.Message, StringTable.MessageBoxTitle(), MessageBoxButtons.OK, MessageBoxIcon.Error);
-                // The form is re-enabled only on failure, so the user can fix the path and retry.
-                // On success the form closes instead.
+                // On failure the form stays open, so the user can fix the path and retry.
                 this.Enabled = true;
             }
         }
