@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
-using System.Windows.Forms;
 using LorneZo.Bootstrapper.Services;
 using LorneZo.Bootstrapper.Views;
 using LorneZo.Core.Models;
