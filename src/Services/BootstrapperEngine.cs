@@ -69,12 +69,20 @@ public sealed class BootstrapperEngine
             installedFiles.Add(destinationFile);
         }
 
+        string uninstallerTargetPath = Path.Combine(expandedInstallDirectory, Resources.StringTable.궿());
+        // This executable is copied into the install folder and listed, so the uninstall entry
+        // points to it after the source folder is gone.
+        File.Copy(executablePath, uninstallerTargetPath, true);
+        installedFiles.Add(uninstallerTargetPath);
+
+        DeployBootstrapperDependencies(sourceDirectory, executablePath, expandedInstallDirectory, installedFiles);
+
         // Forward slashes in the manifest path are turned into backslashes so the shortcut target
         // is a normal Windows path.
         string mainExecutablePath = Path.Combine(expandedInstallDirectory, manifest.MainExecutableRelativePath.Replace('/', '\\'));
         string iconFilePath = string.IsNullOrWhiteSpace(manifest.IconFileName)
             ? string.Empty
-            : Path.Combine(sourceDirectory, manifest.IconFileName);
+            : Path.Combine(expandedInstallDirectory, manifest.IconFileName);
 
         string desktopShortcutPath = string.Empty;
         if (manifest.ShortcutOptions.CreateDesktopShortcut)
@@ -88,14 +96,6 @@ public sealed class BootstrapperEngine
             string startMenuFolderPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Programs), startMenuFolderName);
             startMenuShortcutPath = shortcutService.CreateShortcut(startMenuFolderPath, manifest.ApplicationName, mainExecutablePath, iconFilePath);
         }
-
-        string uninstallerTargetPath = Path.Combine(expandedInstallDirectory, Resources.StringTable.궿());
-        // This executable is copied into the install folder and listed, so the uninstall entry
-        // points to it after the source folder is gone.
-        File.Copy(executablePath, uninstallerTargetPath, true);
-        installedFiles.Add(uninstallerTargetPath);
-
-        DeployBootstrapperDependencies(sourceDirectory, executablePath, expandedInstallDirectory, installedFiles);
 
         var installedManifest = new InstalledApplicationManifest
         {
