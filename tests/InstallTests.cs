@@ -39,8 +39,8 @@ public sealed class InstallTests
         Assert.False(Get<Panel>(form, "pnl약관").Visible);
         Assert.True(Get<Panel>(form, "pnl경로").Visible);
         Assert.False(Get<Label>(form, "lbl약관단계").Visible);
-        Assert.False(Get<Button>(form, "btn기본경로").Visible);
-        Assert.True(Get<Button>(form, "btn제거").Visible);
+        Assert.False(Get<Button>(form, "btn이전").Visible);
+        Assert.True(Get<Button>(form, "btn설치").Visible);
     }
 
     [Fact]
@@ -59,7 +59,7 @@ public sealed class InstallTests
     {
         using var package = new TestPackage();
         using var form = ShowForm(false, package.SetupPath);
-        var next = Get<Button>(form, "btn설치");
+        var next = Get<Button>(form, "btn다음");
 
         Assert.False(next.Enabled);
         Get<CheckBox>(form, "chk동의").Checked = true;
@@ -67,9 +67,9 @@ public sealed class InstallTests
         next.PerformClick();
         Assert.True(Get<Panel>(form, "pnl경로").Visible);
         Assert.False(Get<Panel>(form, "pnl약관").Visible);
-        Assert.True(Get<Button>(form, "btn제거").Visible);
+        Assert.True(Get<Button>(form, "btn설치").Visible);
 
-        Get<Button>(form, "btn기본경로").PerformClick();
+        Get<Button>(form, "btn이전").PerformClick();
         Assert.True(Get<Panel>(form, "pnl약관").Visible);
         Assert.False(Get<Panel>(form, "pnl경로").Visible);
     }

@@ -25,9 +25,9 @@ public sealed class UninstallTests
         Assert.EndsWith("2.1.0", Get<Label>(form, "lbl버전").Text);
         Assert.Equal(package.InstallFolder, Get<TextBox>(form, "txt경로").Text);
         Assert.False(Get<TextBox>(form, "txt경로").Enabled);
-        Assert.True(Get<Button>(form, "btn제거").Visible);
-        Assert.False(Get<Button>(form, "btn설치").Visible);
-        Assert.False(Get<Button>(form, "btn기본경로").Visible);
+        Assert.True(Get<Button>(form, "btn설치").Visible);
+        Assert.False(Get<Button>(form, "btn다음").Visible);
+        Assert.False(Get<Button>(form, "btn이전").Visible);
         Assert.False(Get<Panel>(form, "pnl약관").Visible);
     }
 

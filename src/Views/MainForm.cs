@@ -17,9 +17,9 @@ namespace LorneZo.Bootstrapper.Views
         private readonly BootstrapperEngine engine = new BootstrapperEngine();
         private readonly TextBox txt경로 = new TextBox();
         private readonly Button btn찾기 = new Button();
-        private readonly Button btn기본경로 = new Button();
+        private readonly Button btn이전 = new Button();
+        private readonly Button btn다음 = new Button();
         private readonly Button btn설치 = new Button();
-        private readonly Button btn제거 = new Button();
         private readonly Label lbl체험판 = new Label();
         private readonly Label lbl제품명 = new Label();
         private readonly Label lbl배포사 = new Label();
@@ -125,11 +125,11 @@ namespace LorneZo.Bootstrapper.Views
             // location.
             this.txt경로.Enabled = false;
             this.btn찾기.Visible = false;
-            this.btn기본경로.Visible = false;
-            this.btn설치.Visible = false;
-            this.btn제거.Text = StringTable.UninstallAction();
-            this.btn제거.Visible = true;
-            this.btn제거.Enabled = true;
+            this.btn이전.Visible = false;
+            this.btn다음.Visible = false;
+            this.btn설치.Text = StringTable.UninstallAction();
+            this.btn설치.Visible = true;
+            this.btn설치.Enabled = true;
             this.lbl경로안내.Text = StringTable.UninstallPathHint();
             this.pnl약관.Visible = false;
             this.pnl경로.Visible = true;
@@ -308,43 +308,41 @@ namespace LorneZo.Bootstrapper.Views
             };
             var footerTop = new Panel { Dock = DockStyle.Top, Height = 1, BackColor = Color.FromArgb(222, 230, 240) };
 
-            // This button is the Back action despite its field name, and it is wired to
-            // OnBackClick.
-            this.btn기본경로.Text = StringTable.Back();
-            this.btn기본경로.Width = 100;
-            this.btn기본경로.Height = 36;
-            this.btn기본경로.FlatStyle = FlatStyle.Flat;
-            this.btn기본경로.BackColor = Color.White;
-            this.btn기본경로.ForeColor = Color.FromArgb(24, 39, 75);
-            this.btn기본경로.Margin = new Padding(10, 0, 0, 0);
-            this.btn기본경로.Click += this.OnBackClick;
+            this.btn이전.Text = StringTable.Back();
+            this.btn이전.Width = 100;
+            this.btn이전.Height = 36;
+            this.btn이전.FlatStyle = FlatStyle.Flat;
+            this.btn이전.BackColor = Color.White;
+            this.btn이전.ForeColor = Color.FromArgb(24, 39, 75);
+            this.btn이전.Margin = new Padding(10, 0, 0, 0);
+            this.btn이전.Click += this.OnBackClick;
 
-            this.btn설치.Text = StringTable.Next();
-            this.btn설치.Width = 100;
+            this.btn다음.Text = StringTable.Next();
+            this.btn다음.Width = 100;
+            this.btn다음.Height = 36;
+            this.btn다음.BackColor = Color.FromArgb(15, 102, 199);
+            this.btn다음.ForeColor = Color.White;
+            this.btn다음.FlatStyle = FlatStyle.Flat;
+            this.btn다음.Margin = new Padding(10, 0, 0, 0);
+            this.btn다음.Click += this.OnNextClick;
+
+            // In install mode this button performs the install. Uninstall mode relabels it, and
+            // the same click handler branches on the mode.
+            this.btn설치.Text = StringTable.Install();
+            this.btn설치.Width = 110;
             this.btn설치.Height = 36;
             this.btn설치.BackColor = Color.FromArgb(15, 102, 199);
             this.btn설치.ForeColor = Color.White;
             this.btn설치.FlatStyle = FlatStyle.Flat;
             this.btn설치.Margin = new Padding(10, 0, 0, 0);
-            this.btn설치.Click += this.OnNextClick;
-
-            // In install mode this button performs the install. Uninstall mode relabels it, and
-            // the same click handler branches on the mode.
-            this.btn제거.Text = StringTable.Install();
-            this.btn제거.Width = 110;
-            this.btn제거.Height = 36;
-            this.btn제거.BackColor = Color.FromArgb(15, 102, 199);
-            this.btn제거.ForeColor = Color.White;
-            this.btn제거.FlatStyle = FlatStyle.Flat;
-            this.btn제거.Margin = new Padding(10, 0, 0, 0);
-            this.btn제거.Click += this.OnInstallClick;
+            this.btn설치.Click += this.OnInstallClick;
 
             footerPanel.Controls.Add(footerTop);
-            // The footer flows right to left, so the first button added sits rightmost. btn제거 is
-            // on the far right, btn설치 next to it, and btn기본경로 leftmost.
-            footerButtons.Controls.Add(this.btn제거);
+            // The footer flows right to left, so the first button added sits rightmost. btn설치 is
+            // on the far right, btn다음 next to it, and btn이전 leftmost.
             footerButtons.Controls.Add(this.btn설치);
-            footerButtons.Controls.Add(this.btn기본경로);
+            footerButtons.Controls.Add(this.btn다음);
+            footerButtons.Controls.Add(this.btn이전);
             footerPanel.Controls.Add(footerButtons);
 
             pageInner.Controls.Add(this.lbl체험판);
@@ -466,19 +464,19 @@ namespace LorneZo.Bootstrapper.Views
             {
                 this.lbl시작제목.Text = StringTable.StartTitleLicense();
                 this.lbl시작내용.Text = StringTable.StartBodyLicense();
-                this.btn기본경로.Visible = false;
-                this.btn설치.Visible = true;
-                this.btn설치.Enabled = this.chk동의.Checked;
-                this.btn제거.Visible = false;
+                this.btn이전.Visible = false;
+                this.btn다음.Visible = true;
+                this.btn다음.Enabled = this.chk동의.Checked;
+                this.btn설치.Visible = false;
             }
             else
             {
                 this.lbl시작제목.Text = StringTable.StartTitleInstaller();
                 this.lbl시작내용.Text = StringTable.StartBodyInstaller();
-                this.btn기본경로.Visible = this.hasLicense;
-                this.btn설치.Visible = false;
-                this.btn제거.Visible = true;
-                this.btn제거.Enabled = true;
+                this.btn이전.Visible = this.hasLicense;
+                this.btn다음.Visible = false;
+                this.btn설치.Visible = true;
+                this.btn설치.Enabled = true;
             }
 
             // Without a licence, the licence step label is hidden rather than styled inactive.
@@ -523,7 +521,7 @@ namespace LorneZo.Bootstrapper.Views
             // page that button is hidden, and UpdateLayout sets its state again when returning.
             if (this.currentPage == WizardPage.License)
             {
-                this.btn설치.Enabled = this.chk동의.Checked;
+                this.btn다음.Enabled = this.chk동의.Checked;
             }
         }
 
