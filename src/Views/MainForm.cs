@@ -29,7 +29,7 @@ namespace LorneZo.Bootstrapper.Views
         private readonly Label lbl시작제목 = new Label();
         private readonly Label lbl시작내용 = new Label();
         private readonly Label lbl경로안내 = new Label();
-        private readonly Label lbl시작설명 = new Label();
+        private readonly Label lbl약관설명 = new Label();
         private readonly RichTextBox txt약관 = new RichTextBox();
         private readonly CheckBox chk동의 = new CheckBox();
         private readonly Label lbl경로설명 = new Label();
@@ -250,10 +250,10 @@ namespace LorneZo.Bootstrapper.Views
             this.pnl약관.Location = new Point(24, 214);
             this.pnl약관.Size = new Size(624, 252);
             this.pnl약관.BackColor = Color.FromArgb(249, 251, 254);
-            this.lbl시작설명.Text = StringTable.LicenseSectionTitle();
-            this.lbl시작설명.AutoSize = true;
-            this.lbl시작설명.Font = new Font(StringTable.FontNameTitle(), 10F);
-            this.lbl시작설명.Location = new Point(16, 14);
+            this.lbl약관설명.Text = StringTable.LicenseSectionTitle();
+            this.lbl약관설명.AutoSize = true;
+            this.lbl약관설명.Font = new Font(StringTable.FontNameTitle(), 10F);
+            this.lbl약관설명.Location = new Point(16, 14);
             this.txt약관.Location = new Point(16, 44);
             this.txt약관.Size = new Size(590, 160);
             this.txt약관.ReadOnly = true;
@@ -265,7 +265,7 @@ namespace LorneZo.Bootstrapper.Views
             this.chk동의.Location = new Point(16, 212);
             this.chk동의.CheckedChanged += this.OnLicenseCheckedChanged;
 
-            this.pnl약관.Controls.Add(this.lbl시작설명);
+            this.pnl약관.Controls.Add(this.lbl약관설명);
             this.pnl약관.Controls.Add(this.txt약관);
             this.pnl약관.Controls.Add(this.chk동의);
 
