@@ -480,7 +480,7 @@ namespace LorneZo.Bootstrapper.Views
             }
 
             // Without a licence, the licence step label is hidden rather than styled inactive.
-            SetStepStyle(this.lbl약관단계, this.hasLicense ? showLicense : false, !this.hasLicense);
+            SetStepStyle(this.lbl약관단계, this.hasLicense && showLicense, !this.hasLicense);
             SetStepStyle(this.lbl경로단계, showPath, false);
         }
 
